@@ -66,7 +66,7 @@ namespace TimeTableLinking.Objects
     public class Time_Constraint : Constraint { }
     public class Space_Constraint : Constraint { }
 
-    /// <summary>One timetable, as XMLReadFile.Read makes it; a list of T is "Ts_List" in the file.</summary>
+    /// <summary>One timetable, as XMLReadFile.Read makes it; the list of Hour is "Hours_List" in the file.</summary>
     public class TimeTabling
     {
         public String Institution_Name, Comments;
