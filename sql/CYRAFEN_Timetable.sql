@@ -1,5 +1,4 @@
--- Every row carries its timetable's id, and Row_Id keeps the order in which rows were written.
--- The other columns are named as the elements of the .fet file.
+-- Row_Id keeps the order of the rows; the other columns are named as the .fet file's elements.
 CREATE DATABASE IF NOT EXISTS CYRAFEN_Timetable CHARACTER SET utf8mb4;
 USE CYRAFEN_Timetable;
 CREATE TABLE IF NOT EXISTS Timetable_List (Timetable_Id INT PRIMARY KEY, Institution_Name TEXT, Comments TEXT);

@@ -181,10 +181,13 @@ namespace TimeTableLinking.Gui
         private void button_Commit_Click(object sender, EventArgs e)
         {
             TimetableSelectionForm _frmTimetableSelection = new TimetableSelectionForm(false);
-            _frmTimetableSelection.ShowDialog();
+            if (_frmTimetableSelection.ShowDialog() != DialogResult.OK)
+                return;
 
             String _strAppPath = Path.GetDirectoryName(Application.ExecutablePath);
             String _strPatch = String.Format("{0}\\{1}\\{2}", _strAppPath, DEFINE.Patch_Folder_Xml_Default, DEFINE.Patch_File_Xml_Default);
+            if (!File.Exists(_strPatch))
+                return;
             richTextBox.Clear();
             richTextBox.Text = File.ReadAllText(_strPatch);
 
@@ -197,8 +200,10 @@ namespace TimeTableLinking.Gui
             frmMessage.ShowDialog();
             DialogResult _msgResult = frmMessage.DialogResult;
 
-            // Only Yes creates a new timetable. Any other result, including closing the box,
-            // deletes the current one, so the commit overwrites it.
+            // Yes creates a new timetable, No deletes the current one so the commit overwrites it,
+            // and closing the box cancels the commit.
+            if (_msgResult == DialogResult.Cancel)
+                return;
             if (_msgResult == DialogResult.Yes)
             {
                 int nTimetableID = m_abstractServer.GetNextEmptyTimetableID(GMETHOD.g_nTimetableID);
@@ -228,7 +233,8 @@ namespace TimeTableLinking.Gui
         private void button_Update_Click(object sender, EventArgs e)
         {
             TimetableSelectionForm _frmTimetableSelection = new TimetableSelectionForm(true);
-            _frmTimetableSelection.ShowDialog();
+            if (_frmTimetableSelection.ShowDialog() != DialogResult.OK)
+                return;
 
             m_abstractServer = new ServerUpdateToXML();
             m_abstractServer.Execute();

@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using MessageBoxStyle;
 using TimeTableLinking.Globals;
 using TimeTableLinking.Gui;
-using TimeTableLinking.Objects;
 using TimeTableLinking.Process;
 using Xunit;
 
@@ -13,39 +11,60 @@ namespace TimeTableLinking.Tests
 {
     public class DatabaseTests
     {
-        [Fact]
-        public void CommitThenUpdateWritesTheTimetableBack_AndOverwriteKeepsOneCopy()
+        static Timer Answer(Form form, Func<Form, DialogResult> answer)
         {
-            TimeTabling t = new XMLReadFile(FileTests.Sample).m_ttScheduler;
-            AbstractServer commit = new ServerCommitFromXML { m_ttScheduler = t }, update = new ServerUpdateToXML();
-            int nTimetableID = GMETHOD.g_nTimetableID = commit.GetNextEmptyTimetableID(GMETHOD.g_nTimetableID);
-            String strFile = Path.GetTempFileName();
-            for (int i = 0; i < 2; i++)
+            Timer timer = new Timer { Interval = 100, Enabled = true };
+            timer.Tick += delegate
             {
-                if (i > 0)
-                    commit.DeleteTimetable(nTimetableID);
-                commit.Execute();
-                commit.InsertEntryInTimetableList(nTimetableID);
-                update.Execute();
-                new XMLWriteFile(update.m_ttScheduler, strFile);
-                Assert.Equal(t.GenerateXML(), new XMLReadFile(strFile).m_ttScheduler.GenerateXML());
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                    box.DialogResult = answer(box);
+            };
+            form.Show();
+            return timer;
+        }
+
+        [Fact]
+        public void CommitThenUpdateWritesTheTimetableBack_AndACancelChangesNothing()
+        {
+            DialogResult selection = DialogResult.OK, reply = DialogResult.Cancel;
+            String strFile = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Xml", "Timetable.fet");
+            Directory.CreateDirectory(Path.GetDirectoryName(strFile));
+            File.Delete(strFile);
+            AbstractServer server = new ServerCommitFromXML();
+            int nTimetableID = GMETHOD.g_nTimetableID = server.GetNextEmptyTimetableID(GMETHOD.g_nTimetableID);
+            using (FormTest form = new FormTest())
+            using (Answer(form, box => box is TimetableSelectionForm ? selection : reply))
+            {
+                Button button_Commit = (Button)form.Controls[3], button_Update = (Button)form.Controls[0];
+                button_Commit.PerformClick();
+                File.Copy(FileTests.Sample, strFile);
+                button_Commit.PerformClick();
+                selection = DialogResult.Cancel;
+                reply = DialogResult.Yes;
+                button_Commit.PerformClick();
+                button_Update.PerformClick();
+                Assert.Equal(nTimetableID, server.GetNextEmptyTimetableID(GMETHOD.g_nTimetableID - 1));
+
+                selection = DialogResult.OK;
+                reply = DialogResult.No;
+                button_Commit.PerformClick();
+                button_Commit.PerformClick();
+                button_Update.PerformClick();
+                Assert.Equal(new XMLReadFile(FileTests.Sample).m_ttScheduler.GenerateXML(), File.ReadAllText(strFile));
+                reply = DialogResult.Yes;
+                GMETHOD.g_nTimetableID = nTimetableID - 1;
+                button_Commit.PerformClick();
+                Assert.True(GMETHOD.g_nTimetableID > nTimetableID);
             }
-            Assert.True(commit.GetNextEmptyTimetableID(nTimetableID - 1) > nTimetableID);
         }
 
         [Fact]
         public void ConnectKeepsOnlyAConnectionThatOpens()
         {
             String strConnection = GMETHOD.g_strConnection;
-            using (Timer timer = new Timer { Interval = 100, Enabled = true })
             using (FormConnection form = new FormConnection())
+            using (Answer(form, box => DialogResult.OK))
             {
-                timer.Tick += delegate
-                {
-                    foreach (Form box in Application.OpenForms.OfType<MessageBoxStyle_Ok>().ToList())
-                        box.DialogResult = DialogResult.OK;
-                };
-                form.Show();
                 form.Controls[0].Text = strConnection.Replace("Password=cyrafen", "Password=wrong");
                 ((Button)form.Controls[1]).PerformClick();
                 Assert.Equal(strConnection, GMETHOD.g_strConnection);
@@ -53,7 +72,6 @@ namespace TimeTableLinking.Tests
                 ((Button)form.Controls[1]).PerformClick();
                 Assert.Equal(form.Controls[0].Text, GMETHOD.g_strConnection);
             }
-            GMETHOD.g_strConnection = strConnection;
         }
     }
 }

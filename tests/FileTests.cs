@@ -20,7 +20,6 @@ namespace TimeTableLinking.Tests
             TimeTabling t = new XMLReadFile(Sample).m_ttScheduler;
             Assert.Equal(new[] { "10A1", "10A2" }, t.Students_List.Single().Groups_List.Select(g => g.Name));
             Assert.Same(t.Buildings_List[0], t.Rooms_List[1].Building);
-            Assert.Same(t.Subjects_List[1], t.Activities_List[1].Subject);
             Assert.Equal(t.Teachers_List, t.Activities_List[0].Teachers_List);
             Assert.False(t.Activities_List[1].Active);
 

@@ -9,12 +9,10 @@ namespace MessageBoxStyle
         public MessageBoxStyle_Ok(String strTitle, String strCaption, String strMessage)
             : this(strTitle, strCaption, strMessage, "Đồng ý", DialogResult.OK) { }
 
-        /// <summary>buttons: each button's text, then its DialogResult.</summary>
         protected MessageBoxStyle_Ok(String strTitle, String strCaption, String strMessage, params object[] buttons)
         {
             Text = strTitle;
             ClientSize = new Size(420, 150);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
             for (int i = 0; i < buttons.Length; i += 2)
                 Controls.Add(new Button { Text = (String)buttons[i], DialogResult = (DialogResult)buttons[i + 1], Location = new Point(250 + (i + 2 - buttons.Length) * 40, 115) });
             Controls.Add(new Label { Text = strMessage, Location = new Point(10, 45), Size = new Size(400, 60) });

@@ -1,5 +1,3 @@
-using System;
-using System.Drawing;
 using System.Windows.Forms;
 
 using TimeTableLinking.Globals;
@@ -13,7 +11,6 @@ namespace TimeTableLinking.Gui
         public TimetableSelectionForm(bool bUpdate)
         {
             Text = bUpdate ? "Chọn TKB cần lấy về" : "Chọn TKB hiện hành";
-            ClientSize = new Size(400, 250);
             listBox.DataSource = GMETHOD.Run("SELECT Timetable_Id, CONCAT(Timetable_Id, ' - ', IFNULL(Institution_Name, '')) AS Name FROM Timetable_List ORDER BY 1");
             Button button_OK = new Button { Text = "Đồng ý", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
             button_OK.Click += delegate { GMETHOD.g_nTimetableID = (int?)listBox.SelectedValue ?? GMETHOD.g_nTimetableID; };

@@ -81,7 +81,7 @@ namespace TimeTableLinking.Process
 
     public class ServerUpdateToXML : AbstractServer
     {
-        /// <summary>Builds the file's XML from the rows of the current timetable and reads it as XMLReadFile does.</summary>
+        /// <summary>Reads the current timetable's rows as XMLReadFile reads the file.</summary>
         public override void Execute()
         {
             XElement fet = new XElement("fet");

@@ -81,8 +81,6 @@ namespace TimeTableLinking.Process
     {
         public XMLWriteFile(TimeTabling ttScheduler, String strFileName)
         {
-            m_ttScheduler = ttScheduler;
-            FileName = strFileName;
             File.WriteAllText(strFileName, ttScheduler.GenerateXML());
         }
     }
