@@ -42,8 +42,7 @@ namespace TimeTableLinking.Gui
         }
         private void button_Open_Click(object sender, EventArgs e)
         {
-            DialogResult o = openFileDialog.ShowDialog();
-            if (o == DialogResult.OK)
+            if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 String strFileName = openFileDialog.FileName;
 
@@ -72,9 +71,8 @@ namespace TimeTableLinking.Gui
         /// </summary>
         private void Display(TimeTabling scheduler)
         {
-            XMLReadFile m_xmlFile = (XMLReadFile)m_abstractXML;
-            String strFileName = m_xmlFile.FileName;
-            richTextBox.Text = System.IO.File.ReadAllText(strFileName);
+            XMLReadFile xmlFile = (XMLReadFile)m_abstractXML;
+            richTextBox.Text = System.IO.File.ReadAllText(xmlFile.FileName);
                    
             
             listBox.Items.Clear();
@@ -206,10 +204,9 @@ namespace TimeTableLinking.Gui
                 return;
             if (_msgResult == DialogResult.Yes)
             {
-                int nTimetableID = m_abstractServer.GetNextEmptyTimetableID(GMETHOD.g_nTimetableID);
                 // The new ID is stored globally so InsertEntryInTimetableList below, and later
                 // commits, use it.
-                GMETHOD.g_nTimetableID = nTimetableID;
+                GMETHOD.g_nTimetableID = m_abstractServer.GetNextEmptyTimetableID(GMETHOD.g_nTimetableID);
             }
             else 
             {

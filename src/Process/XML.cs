@@ -11,11 +11,12 @@ namespace TimeTableLinking.Process
     public abstract class AbstractXML
     {
         public TimeTabling m_ttScheduler;
-        public String FileName;
     }
 
     public class XMLReadFile : AbstractXML
     {
+        public String FileName;
+
         public XMLReadFile(String strFileName)
         {
             FileName = strFileName;
