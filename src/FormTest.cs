@@ -52,15 +52,15 @@ namespace TimeTableLinking.Gui
                 Display(m_abstractXML.m_ttScheduler);
 
                 // The working copy goes under the executable's folder, at "<exe
-                // folder>\<Patch_Folder_Xml_Default>\<Patch_File_Xml_Default>". Commit reads that
+                // folder>\<Path_Folder_Xml_Default>\<Path_File_Xml_Default>". Commit reads that
                 // same path back.
                 String _strAppPath = Path.GetDirectoryName(Application.ExecutablePath);
-                if (!System.IO.Directory.Exists(String.Format("{0}\\{1}", _strAppPath, DEFINE.Patch_Folder_Xml_Default)))
-                    System.IO.Directory.CreateDirectory(String.Format("{0}\\{1}", _strAppPath, DEFINE.Patch_Folder_Xml_Default));
-                String _strPatch = String.Format("{0}\\{1}\\{2}", _strAppPath, DEFINE.Patch_Folder_Xml_Default, DEFINE.Patch_File_Xml_Default);
+                if (!System.IO.Directory.Exists(String.Format("{0}\\{1}", _strAppPath, DEFINE.Path_Folder_Xml_Default)))
+                    System.IO.Directory.CreateDirectory(String.Format("{0}\\{1}", _strAppPath, DEFINE.Path_Folder_Xml_Default));
+                String _strPath = String.Format("{0}\\{1}\\{2}", _strAppPath, DEFINE.Path_Folder_Xml_Default, DEFINE.Path_File_Xml_Default);
                 // This writes the text Display just loaded, so the working copy is a byte-for-text
                 // copy of the opened file. The step has to stay after Display.
-                File.WriteAllText(_strPatch, richTextBox.Text);
+                File.WriteAllText(_strPath, richTextBox.Text);
             }
         }
 
@@ -183,13 +183,13 @@ namespace TimeTableLinking.Gui
                 return;
 
             String _strAppPath = Path.GetDirectoryName(Application.ExecutablePath);
-            String _strPatch = String.Format("{0}\\{1}\\{2}", _strAppPath, DEFINE.Patch_Folder_Xml_Default, DEFINE.Patch_File_Xml_Default);
-            if (!File.Exists(_strPatch))
+            String _strPath = String.Format("{0}\\{1}\\{2}", _strAppPath, DEFINE.Path_Folder_Xml_Default, DEFINE.Path_File_Xml_Default);
+            if (!File.Exists(_strPath))
                 return;
             richTextBox.Clear();
-            richTextBox.Text = File.ReadAllText(_strPatch);
+            richTextBox.Text = File.ReadAllText(_strPath);
 
-            m_abstractXML = new XMLReadFile(_strPatch);
+            m_abstractXML = new XMLReadFile(_strPath);
             m_abstractServer = new ServerCommitFromXML();
             m_abstractServer.m_ttScheduler = m_abstractXML.m_ttScheduler;
 
@@ -243,11 +243,11 @@ namespace TimeTableLinking.Gui
             String strAppPath = Path.GetDirectoryName(Application.ExecutablePath);
             
             // The folder must exist before the XMLWriteFile is built on the working-copy path.
-            if(!System.IO.Directory.Exists(String.Format("{0}\\{1}", strAppPath, DEFINE.Patch_Folder_Xml_Default)))
-                    System.IO.Directory.CreateDirectory(String.Format("{0}\\{1}", strAppPath, DEFINE.Patch_Folder_Xml_Default));
+            if(!System.IO.Directory.Exists(String.Format("{0}\\{1}", strAppPath, DEFINE.Path_Folder_Xml_Default)))
+                    System.IO.Directory.CreateDirectory(String.Format("{0}\\{1}", strAppPath, DEFINE.Path_Folder_Xml_Default));
 
             m_abstractXML = new XMLWriteFile(m_abstractServer.m_ttScheduler
-                , String.Format("{0}\\{1}\\{2}", strAppPath, DEFINE.Patch_Folder_Xml_Default, DEFINE.Patch_File_Xml_Default));
+                , String.Format("{0}\\{1}\\{2}", strAppPath, DEFINE.Path_Folder_Xml_Default, DEFINE.Path_File_Xml_Default));
         }
         protected override void Dispose(bool disposing)
         {
