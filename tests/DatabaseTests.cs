@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using TimeTableLinking.Globals;
 using TimeTableLinking.Gui;
 using TimeTableLinking.Process;
+using TimeTableLinking.Utility;
 using Xunit;
 
 namespace TimeTableLinking.Tests
@@ -27,7 +28,7 @@ namespace TimeTableLinking.Tests
         public void CommitThenUpdateWritesTheTimetableBack_AndACancelChangesNothing()
         {
             DialogResult selection = DialogResult.OK, reply = DialogResult.Cancel;
-            String strFile = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Xml", "Timetable.fet");
+            String strFile = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), DEFINE.Path_Folder_Xml_Default, DEFINE.Path_File_Xml_Default);
             Directory.CreateDirectory(Path.GetDirectoryName(strFile));
             File.Delete(strFile);
             AbstractServer server = new ServerCommitFromXML();
@@ -72,6 +73,7 @@ namespace TimeTableLinking.Tests
                 ((Button)form.Controls[1]).PerformClick();
                 Assert.Equal(form.Controls[0].Text, GMETHOD.g_strConnection);
             }
+            GMETHOD.g_strConnection = strConnection;
         }
     }
 }
