@@ -10,6 +10,7 @@ using Xunit;
 
 namespace TimeTableLinking.Tests
 {
+    [Collection("Forms")]
     public class DatabaseTests
     {
         static Timer Answer(Form form, Func<Form, DialogResult> answer)

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace TimeTableLinking.Tests
 {
+    [Collection("Forms")]
     public class FileTests
     {
         public static readonly String Sample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Timetable.fet");
